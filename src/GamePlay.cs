@@ -136,6 +136,7 @@ public class GamePlay : MonoBehaviour {
 		transform.parent = Players [CarNumber - 1].transform;
 		GameStart = true;
 		ParkingTrigger.PlayerCar = Players [CarNumber - 1];
+		ParkingTrigger.parked = false;
 	}
 
 	public void loadGameAssets(){

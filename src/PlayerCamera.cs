@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlayerCamera : MonoBehaviour {
+	public static float _distance;
+	public static float _height;
+}

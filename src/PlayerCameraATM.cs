@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlayerCameraATM : MonoBehaviour {
+	public static float _distance;
+	public static float _height;
+}
