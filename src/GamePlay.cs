@@ -57,10 +57,9 @@ public class GamePlay : MonoBehaviour {
 	void Start ()
 	{
 		RequestInterstitial();
-		// PlayerPrefs.GetFloat returns 0 for a missing key, so on first run both volumes start
-		// muted.
-		MasterAudio.PlaylistMasterVolume = PlayerPrefs.GetFloat("VolumeLevel");
-		MasterAudio.MasterVolumeLevel = PlayerPrefs.GetFloat("SFXVolumeLevel");
+		// A missing volume setting means full volume, so the first run is not muted.
+		MasterAudio.PlaylistMasterVolume = PlayerPrefs.GetFloat("VolumeLevel", 1);
+		MasterAudio.MasterVolumeLevel = PlayerPrefs.GetFloat("SFXVolumeLevel", 1);
 		GameStart = false;
 		StartCoroutine(Initializ());
 	}

@@ -181,7 +181,7 @@ namespace UnityEngine {
 		static Dictionary<string, object> prefs = new Dictionary<string, object> ();
 		static T Get<T> (string key, T defaultValue) { object v; return prefs.TryGetValue (key, out v) && v is T ? (T)v : defaultValue; }
 		public static int GetInt (string key) { return Get (key, 0); }
-		public static float GetFloat (string key) { return Get (key, 0f); }
+		public static float GetFloat (string key, float defaultValue = 0) { return Get (key, defaultValue); }
 		public static string GetString (string key) { return Get (key, ""); }
 		public static void SetInt (string key, int value) { prefs [key] = value; }
 		public static void SetFloat (string key, float value) { prefs [key] = value; }

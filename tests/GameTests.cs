@@ -46,4 +46,14 @@ public class GameTests {
 		Assert.Equal (3, health.childCount);
 		Assert.Equal ((Color)new Color32 (180, 36, 36, 255), health.GetChild (0).GetComponent<Image> ().color);
 	}
+
+	[Fact]
+	public void VolumesComeFromSettingsAndAreFullWhenUnset () {
+		Open ();
+		Assert.Equal (new [] { 1f, 1f }, new [] { MasterAudio.PlaylistMasterVolume, MasterAudio.MasterVolumeLevel });
+		PlayerPrefs.SetFloat ("VolumeLevel", 0.25f);
+		PlayerPrefs.SetFloat ("SFXVolumeLevel", 0.5f);
+		Program.Run ("retry");
+		Assert.Equal (new [] { 0.25f, 0.5f }, new [] { MasterAudio.PlaylistMasterVolume, MasterAudio.MasterVolumeLevel });
+	}
 }
