@@ -133,7 +133,7 @@ public class GamePlay : MonoBehaviour {
 		Players [CarNumber - 1].transform.position = transform.position;
 		Players [CarNumber - 1].rigidbody.isKinematic = true;
 		transform.parent = Players [CarNumber - 1].transform;
-		GameStart = true;
+		GameStart = false;
 		ParkingTrigger.PlayerCar = Players [CarNumber - 1];
 		ParkingTrigger.parked = false;
 	}
@@ -407,6 +407,7 @@ public class GamePlay : MonoBehaviour {
 			 adUnitId = "YOUR_INTERSTITIAL_AD_UNIT_ID";
 
 		}
+		if (interstitial != null) interstitial.Destroy ();
 		interstitial = new InterstitialAd(adUnitId);
 		// Register for ad events.
 		interstitial.AdLoaded += HandleInterstitialLoaded;

@@ -1,6 +1,7 @@
 // Plain stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api), which is not on these machines: no
 // network and no ad is drawn. LoadAd marks an ad loaded at once; Show raises AdOpened and AdClosed and
-// leaves it unloaded. lastShown keeps the ad unit of the last ad shown.
+// leaves it unloaded; Destroy unloads it and drops its handlers. lastShown keeps the ad unit of the last
+// ad shown.
 using System;
 
 namespace GoogleMobileAds.Api {
@@ -21,6 +22,11 @@ namespace GoogleMobileAds.Api {
 			lastShown = adUnitId;
 			if (AdOpened != null) AdOpened (this, EventArgs.Empty);
 			if (AdClosed != null) AdClosed (this, EventArgs.Empty);
+		}
+		public void Destroy () {
+			loaded = false;
+			AdLoaded = AdOpened = AdClosing = AdClosed = AdLeftApplication = null;
+			AdFailedToLoad = null;
 		}
 	}
 	public class InterstitialAd : Ad {

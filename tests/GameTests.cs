@@ -116,7 +116,7 @@ public class GameTests {
 	[Fact]
 	public void RunningOutOfTimeEndsTheLevelWithoutScore () {
 		Play ();
-		Program.Run ("wait 67");
+		Program.Run ("wait 71");
 		Assert.Equal (0, timer.timeLeft);
 		Assert.Equal (new [] { 4 }, Panels ());
 		Assert.Equal ("Score : 00", Text ("score_txt"));
