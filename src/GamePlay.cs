@@ -61,7 +61,7 @@ public class GamePlay : MonoBehaviour {
 		MasterAudio.PlaylistMasterVolume = PlayerPrefs.GetFloat("VolumeLevel", 1);
 		MasterAudio.MasterVolumeLevel = PlayerPrefs.GetFloat("SFXVolumeLevel", 1);
 		GameStart = false;
-		StartCoroutine(Initializ());
+		StartCoroutine(Initialize());
 	}
 
 	// Update is called once per frame
@@ -84,7 +84,7 @@ public class GamePlay : MonoBehaviour {
 		}
 	}
 
-	IEnumerator Initializ ()
+	IEnumerator Initialize ()
 	{
 		changeCamera();
 		loadCar ();
@@ -364,7 +364,7 @@ public class GamePlay : MonoBehaviour {
 	public void changeCamera(){
 		if (camA) {
 			// Only one camera and one AudioListener are enabled at a time. The first call, from
-			// Initializ, selects cam_[0].
+			// Initialize, selects cam_[0].
 			cam_ [0].GetComponent<Camera> ().enabled = true;
 			cam_ [1].GetComponent<Camera> ().enabled = false;
 			cam_ [0].GetComponent<AudioListener> ().enabled = true;
