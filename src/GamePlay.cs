@@ -123,8 +123,7 @@ public class GamePlay : MonoBehaviour {
 	public void loadCar()
 	{
 		this.player_name = PlayerPrefs.GetString ("Carname");
-		string path = player_name;
-		string[] words = path.Split ('r');
+		string[] words = player_name.Split ('r');
 		// The car number is the text after the first 'r' in "Carname", so "Car3" gives 3. It is
 		// 1-based and indexes Players, cameraP and the rows of levelTimer.
 		this.CarNumber = System.Int32.Parse (words [1]);
@@ -144,8 +143,7 @@ public class GamePlay : MonoBehaviour {
 		PlayerCameraATM._height = this.cameraP [CarNumber - 1, 1];
 		PlayerCamera._distance = this.cameraP [CarNumber - 1, 0];
 		PlayerCamera._height = this.cameraP [CarNumber - 1, 1];
-		string path = Application.loadedLevelName;
-		string[] words = path.Split ('l');
+		string[] words = Application.loadedLevelName.Split ('l');
 		// The level number is the text after the first lowercase 'l' of the scene name, so
 		// "Level12" gives 12. The capital 'L' does not match.
 		this.currentlevel = System.Int32.Parse (words [1]);
