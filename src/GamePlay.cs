@@ -96,13 +96,13 @@ public class GamePlay : MonoBehaviour {
 		levelname = "Level" + (PlayerPrefs.GetInt ("LevelCompleted") + 1);
 		tempObj = new int[] { 6 };
 		SetActiveItem (tempObj);
-		UI [6].gameObject.transform.GetChild (0).gameObject.GetComponent<Text> ().text = "3";
+		UI [6].transform.GetChild (0).GetComponent<Text> ().text = "3";
 		yield return new WaitForSeconds (1f);
-		UI [6].gameObject.transform.GetChild (0).gameObject.GetComponent<Text> ().text = "2";
+		UI [6].transform.GetChild (0).GetComponent<Text> ().text = "2";
 		yield return new WaitForSeconds (1f);
-		UI [6].gameObject.transform.GetChild (0).gameObject.GetComponent<Text> ().text = "1";
+		UI [6].transform.GetChild (0).GetComponent<Text> ().text = "1";
 		yield return new WaitForSeconds (1f);
-		UI [6].gameObject.transform.GetChild (0).gameObject.GetComponent<Text> ().text = "GO!";
+		UI [6].transform.GetChild (0).GetComponent<Text> ().text = "GO!";
 		yield return new WaitForSeconds (1f);
 		// The car stays kinematic through the four-second countdown so it cannot move before
 		// "GO!".
@@ -240,12 +240,12 @@ public class GamePlay : MonoBehaviour {
 		}
 		// The parent is the player car, because loadCar parented this object to it. Velocities are
 		// cleared so the car does not keep moving after the reset.
-		transform.gameObject.transform.parent.rigidbody.velocity = Vector3.zero;
-		transform.gameObject.transform.parent.rigidbody.angularVelocity = Vector3.zero;
-		transform.gameObject.transform.parent.transform.eulerAngles = new Vector3(0, respawnObject.transform.eulerAngles.y + tempAngle , 0);
+		transform.parent.rigidbody.velocity = Vector3.zero;
+		transform.parent.rigidbody.angularVelocity = Vector3.zero;
+		transform.parent.eulerAngles = new Vector3(0, respawnObject.transform.eulerAngles.y + tempAngle , 0);
 		// The car is placed 2 units above the respawn point so it drops in rather than starting
 		// inside the ground.
-		transform.gameObject.transform.parent.transform.position = new Vector3(respawnObject.transform.position.x , respawnObject.transform.position.y + 2 , respawnObject.transform.position.z);
+		transform.parent.position = new Vector3(respawnObject.transform.position.x , respawnObject.transform.position.y + 2 , respawnObject.transform.position.z);
 	}
 	public void playerHit(){
 		if (!GameStart)return;
